@@ -1,0 +1,173 @@
+using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds the game's scene in code, as Unity loads it from a scene file: one object per script the game
+/// needs, one per screen (inactive until Process opens it), and a blank child for every reference field
+/// left empty, as a scene's serialized references are.
+/// </summary>
+public static class SceneBuilder
+{
+    static readonly Type[] scripts =
+    {
+        typeof(Game), typeof(UnityInterface), typeof(GameFlowService), typeof(IAPInterface), typeof(PlayerInterface),
+        typeof(Data), typeof(ScoreInterface), typeof(InputInterface), typeof(GoogleCloudInterface),
+        typeof(UnityAdsInterface), typeof(GoogleAnalytics), typeof(AuthenticateInterface), typeof(NativeInterface),
+        typeof(AudioInterface), typeof(YoutubeInterface), typeof(ExperimentsService), typeof(Process)
+    };
+
+    public static void Build()
+    {
+        ResetStatics();
+        PlayerLoop.Clear();
+
+        foreach (Type script in scripts)
+        {
+            GameObject go = new GameObject(script.Name);
+            go.SetActive(false);
+            go.AddComponent(script);
+        }
+
+        Transform players = Find(typeof(PlayerInterface)).transform;
+        for (PLAYER_TYPE type = PLAYER_TYPE.STICKMAN; type <= PLAYER_TYPE.DINO3D; type++)
+        {
+            PlayerControlMario player = Child(players, type.ToString(), true).AddComponent<PlayerControlMario>();
+            player.type = type;
+            player.icon = new Sprite { name = type.ToString() };
+        }
+
+        Transform screens = Find(typeof(Process)).transform;
+        foreach (Type type in typeof(StateProcess).Assembly.GetTypes())
+        {
+            if (type.IsSubclassOf(typeof(StateProcess)))
+                Child(screens, type.Name, false).AddComponent(type);
+        }
+
+        foreach (GameObject root in PlayerLoop.Roots())
+            Fill(root);
+
+        // What the scripts look for inside the scene's objects.
+        StateVictory victory = (StateVictory)Find(typeof(StateVictory));
+        Child(victory.gameObject_heart.transform, "likes", true).AddComponent<Text>();
+        Child(victory.gameObject_heart.transform, "heart", true).AddComponent<Image>();
+        GameFlowService flow = (GameFlowService)Find(typeof(GameFlowService));
+        flow.closeSwitch = -200;
+        flow.openSwitch = 0;
+        flow.dialog_Notif.anchoredPosition = new Vector2(0, flow.closeSwitch);
+
+        foreach (GameObject root in PlayerLoop.Roots())
+            root.SetActive(true);
+        PlayerLoop.RunFrame(Host.FRAME);
+        Process.SetState<StateMainMenu>();
+    }
+
+    /// <summary>
+    /// Unity starts the game's scripts with their static fields as first set, as on a new start of the game.
+    /// </summary>
+    static void ResetStatics()
+    {
+        foreach (Type type in typeof(Game).Assembly.GetTypes())
+        {
+            if (type.Namespace != null || type.IsDefined(typeof(CompilerGeneratedAttribute)) || type.ContainsGenericParameters)
+                continue;
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            }
+            if (type.TypeInitializer != null)
+                type.TypeInitializer.Invoke(null, null);
+        }
+    }
+
+    /// <summary>
+    /// The scene's component of that type, on an active object or not.
+    /// </summary>
+    public static Component Find(Type type)
+    {
+        foreach (GameObject root in PlayerLoop.Roots())
+        {
+            Component found = root.GetComponentInChildren(type, true);
+            if (found != null)
+                return found;
+        }
+        return null;
+    }
+
+    static GameObject Child(Transform parent, string name, bool active)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(active);
+        go.transform.SetParent(parent);
+        return go;
+    }
+
+    static void Fill(GameObject go)
+    {
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            if (c.GetType().Namespace == null)
+                Fill(c);
+        }
+        for (int i = 0; i < go.transform.childCount; i++)
+            Fill(go.transform.GetChild(i).gameObject);
+    }
+
+    static void Fill(Component c)
+    {
+        foreach (FieldInfo field in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            Type type = field.FieldType;
+            if (type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()))
+            {
+                Array array = (Array)field.GetValue(c) ?? Array.CreateInstance(type.GetElementType(), Length(field.Name));
+                for (int i = 0; i < array.Length; i++)
+                {
+                    if (array.GetValue(i) as UnityEngine.Object == null)
+                        array.SetValue(Blank(c, field.Name + i, type.GetElementType()), i);
+                }
+                field.SetValue(c, array);
+            }
+            else if (typeof(UnityEngine.Object).IsAssignableFrom(type) && field.GetValue(c) as UnityEngine.Object == null)
+            {
+                field.SetValue(c, Blank(c, field.Name, type));
+            }
+        }
+    }
+
+    static int Length(string field)
+    {
+        switch (field)
+        {
+            case "imageRate":
+                return 3;
+            case "reasonList":
+                return Enum.GetValues(typeof(PW_Level.REJECT_REASON)).Length;
+            case "backscreenList":
+                return Enum.GetValues(typeof(PW_Page.BACKSCREEN_TYPE)).Length;
+            default:
+                return 1;
+        }
+    }
+
+    /// <summary>
+    /// A blank sprite, or a child named after the field: a closed panel for a GameObject, else an object
+    /// holding the component (a button with its label).
+    /// </summary>
+    static UnityEngine.Object Blank(Component owner, string name, Type type)
+    {
+        if (type == typeof(Sprite))
+            return new Sprite { name = name };
+        GameObject child = Child(owner.transform, name, type != typeof(GameObject));
+        if (type == typeof(GameObject))
+            return child;
+        if (typeof(Transform).IsAssignableFrom(type))
+            return child.transform;
+        if (type == typeof(Button))
+            Child(child.transform, "label", true).AddComponent<Text>();
+        return child.AddComponent(type);
+    }
+}

@@ -1,0 +1,10 @@
+public class Level
+{
+    public enum DIFFICULTY
+    {
+        EASY,
+        NORMAL,
+        HARD,
+        REJECTED
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One player's run of a level.
+/// </summary>
+public class LevelStat
+{
+    public string userName;
+}
