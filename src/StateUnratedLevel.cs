@@ -321,9 +321,10 @@ public class StateUnratedLevel : StateProcess
 
     public void OnClickRejectReason(string reason)
     {
-        // Sets loading and records the reason in the description but sends no request here.
+        // Records the reason in the description and sends the rejection; OnRejectLevelResult moves on.
         loading = true;
         level.description = reason;
+        Game.instance.StartCoroutine(GoogleCloudInterface.instance.RejectLevel(level));
         gameObject_dialogRejectValidation.SetActive(false);
         gameObject_dialogSelectDifficulty.SetActive(false);
         gameObject_dialogSelectRejectReason.SetActive(false);
