@@ -199,10 +199,9 @@ public class StateVictory : StateProcess
         Refresh();
 
         // Diamonds are given only on a level's first win. Campaign wins always pay; other levels
-        // pay only while daily wins remain.
+        // pay only while daily wins remain. AddWin pays after the remaining count is read.
         if (!ScoreInterface.instance.IsWin(level))
         {
-            ScoreInterface.instance.AddWin(level);
             if (level.status == PW_Level.STATUS.CAMPAIGN)
             {
                 rectTransform_sourceDiamond.SetActive(true);
@@ -227,6 +226,7 @@ public class StateVictory : StateProcess
                     text_remainWinByDay.gameObject.SetActive(false);
                 }
             }
+            ScoreInterface.instance.AddWin(level);
         }
         else
         {
