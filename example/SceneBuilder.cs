@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
-using System.Runtime.CompilerServices;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -64,23 +65,30 @@ public static class SceneBuilder
         Process.SetState<StateMainMenu>();
     }
 
+    static Dictionary<FieldInfo, object> initialStatics;
+
     /// <summary>
-    /// Unity starts the game's scripts with their static fields as first set, as on a new start of the game.
+    /// Unity starts the game's scripts with their static fields as first set, as on a new start of the game:
+    /// they are read at the first build and set back at each build after it.
     /// </summary>
     static void ResetStatics()
     {
-        foreach (Type type in typeof(Game).Assembly.GetTypes())
+        if (initialStatics == null)
         {
-            if (type.Namespace != null || type.IsDefined(typeof(CompilerGeneratedAttribute)) || type.ContainsGenericParameters)
-                continue;
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            initialStatics = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(Game).Assembly.GetTypes())
             {
-                if (!field.IsLiteral && !field.IsInitOnly)
-                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                if (type.Namespace != null || type.ContainsGenericParameters)
+                    continue;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                        initialStatics[field] = field.GetValue(null);
+                }
             }
-            if (type.TypeInitializer != null)
-                type.TypeInitializer.Invoke(null, null);
         }
+        foreach (KeyValuePair<FieldInfo, object> pair in initialStatics)
+            pair.Key.SetValue(null, pair.Value is ICollection ? Activator.CreateInstance(pair.Value.GetType()) : pair.Value);
     }
 
     /// <summary>
