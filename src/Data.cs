@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using UnityEngine;
 
 /// <summary>
@@ -48,6 +49,6 @@ public class Data : MonoBehaviour
 
     public void SaveListLevels(PW_ListLevels list)
     {
-        File.WriteAllText(FilePath(list.type), JsonConvert.SerializeObject(list.levels, Formatting.Indented));
+        File.WriteAllText(FilePath(list.type), JsonConvert.SerializeObject(list.levels, Formatting.Indented, new StringEnumConverter()));
     }
 }

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using UnityEngine;
 
 public class GoogleCloudInterface : MonoBehaviour
@@ -47,7 +48,7 @@ public class GoogleCloudInterface : MonoBehaviour
 
         public void Save()
         {
-            File.WriteAllText(FilePath, JsonConvert.SerializeObject(this, Formatting.Indented));
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(this, Formatting.Indented, new StringEnumConverter()));
         }
 
         public Entry Find(string id)
