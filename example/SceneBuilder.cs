@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -49,6 +50,9 @@ public static class SceneBuilder
 
         foreach (GameObject root in PlayerLoop.Roots())
             Fill(root);
+
+        foreach (string panel in panels)
+            Nest(panel.Split(' '));
 
         // What the scripts look for inside the scene's objects.
         StateVictory victory = (StateVictory)Find(typeof(StateVictory));
@@ -111,6 +115,47 @@ public static class SceneBuilder
         go.SetActive(active);
         go.transform.SetParent(parent);
         return go;
+    }
+
+    /// <summary>
+    /// The panels and what they hold: a panel's field, then the fields of the same script inside it.
+    /// </summary>
+    static readonly string[] panels =
+    {
+        "unlock_dialog unlock_title unlock_icon unlock_price unlock_tips",
+        "unlock_dialogSeason unlock_titleSeason unlock_iconSeason unlock_priceSeason unlock_timeSeason unlock_dontWaitSeason unlock_imageDontWaitSeason unlock_buttonOKSeason unlock_clockImageSeason",
+        "unlockAuto_dialog unlockAuto_skip unlockAuto_title unlockAuto_desc",
+        "dialog_WellDone text_WellDone1 text_WellDone2 text_WellDoneTitle",
+        "gameObject_rank gameObject_diamonds textDiamonds imageRank imageLevelBar textRankName textRankSeason",
+        "gameobjectDiamondsPreProd textDiamondsPreProd",
+        "gameObject_PurchaseDialog text_TitleFullVersion text_PriceFullVersion text_TitleDiamonds_10 text_PriceDiamonds_10 text_TitleDiamonds_40 text_PriceDiamonds_40 text_TitleDiamonds_100 text_PriceDiamonds_100 text_TitleDiamonds_200 text_PriceDiamonds_200 gameObject_Diamonds_10 gameObject_Video gameObject_FullVersion gameObject_Restore gameObject_PromoIcon",
+        "gameObject_PromoDialog text_PromoDesc text_PromoDescLimit text_PromoIcon text_PromoPrice text_PromoNo gameObject_PromoRestore",
+        "gameObject_ParentsDialog text_result text_parentsExpr text_parentsTitle",
+        "gameObject_Thumbnail rawImage_levelThumb text_Title text_Author",
+        "gameObject_dialogSelectDifficulty text_Easy text_Medium text_Hard text_Unplayable",
+        "gameObject_dialogRejectValidation text_rejectionExp text_rejectionQuestion",
+        "gameObject_dialogSelectRejectReason reasonList",
+        "gameObject_dialogFirst text_FirstDialog",
+        "gameObject_dialogNoAdvert text_PriceFullVersion text_FullVersion text_RemoveAdvert buttonFullVersion buttonDiamonds",
+        "gameObject_ratingStars imageRate"
+    };
+
+    static void Nest(string[] fields)
+    {
+        foreach (Type script in new[] { typeof(GameFlowService), typeof(IAPInterface), typeof(StateUnratedLevel), typeof(StateVictory) })
+        {
+            FieldInfo panel = script.GetField(fields[0]);
+            if (panel == null)
+                continue;
+            Component c = Find(script);
+            Transform parent = ((GameObject)panel.GetValue(c)).transform;
+            foreach (string name in fields.Skip(1))
+            {
+                object value = script.GetField(name).GetValue(c);
+                foreach (object part in value as Array ?? new[] { value })
+                    (part is GameObject ? ((GameObject)part).transform : ((Component)part).transform).SetParent(parent);
+            }
+        }
     }
 
     static void Fill(GameObject go)
