@@ -92,10 +92,6 @@ public static class Host
         {
             UnityEngine.Debug.LogError(e.InnerException);
         }
-        catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException)
-        {
-            Console.WriteLine("Bad argument: " + e.Message);
-        }
     }
 
     static object Convert(string arg, Type type)

@@ -11,6 +11,15 @@ public static class Program
         Host.PrintScreen();
         string line;
         while ((line = Console.ReadLine()) != null)
-            Host.Execute(line);
+        {
+            try
+            {
+                Host.Execute(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Bad command: " + e.Message);
+            }
+        }
     }
 }

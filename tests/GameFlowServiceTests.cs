@@ -12,8 +12,10 @@ public class GameFlowServiceTests : SceneTest
         Flow.BuyDialog_OK(FLOW.DRAW);
         Flow.SetProgress(1, 3);
         Frames(2);
+        string player = MyID;
 
         Start();
+        Assert.Equal(player, MyID);
         Assert.Equal(4, Flow.GetDiamonds());
         Assert.Equal("S01E03", Flow.GetUnlockedStage());
         Assert.True(Flow.IsUnlocked(FLOW.DRAW));

@@ -23,8 +23,11 @@ public class StateUnratedLevelTests : SceneTest
     [Fact]
     public void TestingWorlds_VotesEachAndEndsOnTheCatalog()
     {
+        foreach (string id in new[] { "w1", "w2", "w3" })
+            Device(id + ".png", "thumbnail");
         Start();
         Assert.Contains("text_Remaining: 3 levels remaining", Run("Process.SetState StateUnratedLevel", "wait 0.1"));
+        Assert.NotNull(Screen.rawImage_levelThumb.texture);
         Assert.True(Screen.gameObject_dialogFirst.activeSelf);
         Assert.True(Screen.gameObject_ButtonNext.activeSelf);
 

@@ -72,7 +72,7 @@ public class StateVictoryTests : SceneTest
         Assert.Contains(MyID, StoredLevel("p1")["likes"].Select(l => (string)l));
         Assert.Equal(Game.instance.PW_Red, Victory.gameObject_heart.GetComponentInChildren<UnityEngine.UI.Text>().color);
         Run("StateVictory.OnClickLike", "wait 0.1");
-        Assert.Empty(StoredLevel("p1")["likes"].Where(l => (string)l == MyID));
+        Assert.DoesNotContain(MyID, StoredLevel("p1")["likes"].Select(l => (string)l));
 
         Assert.DoesNotContain("text_remainWinByDay", Run("Process.SetState StateVictory @p2 20"));
         Assert.False(Victory.rectTransform_sourceDiamond.activeSelf);
