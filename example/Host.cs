@@ -66,7 +66,7 @@ public static class Host
     static void Call(string[] words)
     {
         int dot = words[0].LastIndexOf('.');
-        Type type = dot > 0 ? typeof(Game).Assembly.GetType(words[0].Substring(0, dot)) : null;
+        Type type = dot > 0 ? GameType(words[0].Substring(0, dot)) : null;
         string[] args = words.Skip(1).ToArray();
         MethodInfo method = type == null ? null : type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .Where(m => m.Name == words[0].Substring(dot + 1) && !m.IsSpecialName && !m.IsGenericMethod
@@ -94,6 +94,15 @@ public static class Host
         }
     }
 
+    /// <summary>
+    /// One of the game's own types (they have no namespace), not the engine's or the store's.
+    /// </summary>
+    static Type GameType(string name)
+    {
+        Type type = typeof(Game).Assembly.GetType(name);
+        return type != null && type.Namespace == null ? type : null;
+    }
+
     static object Convert(string arg, Type type)
     {
         if (arg.StartsWith("@"))
@@ -111,7 +120,7 @@ public static class Host
         if (type.IsEnum)
             return Enum.Parse(type, arg);
         if (type == typeof(Type))
-            return typeof(Game).Assembly.GetType(arg, true);
+            return GameType(arg);
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 

@@ -8,7 +8,7 @@ public class StartTests : SceneTest
         Start();
         Assert.StartsWith("S01E01", Run("GameFlowService.GetUnlockedStage"));
         Assert.Contains("[StateMainMenu]", Run("GameFlowService.GetUnlockedStage"));
-        Assert.Contains("No such command", Run("GameFlowService.NoSuchMethod"));
+        Assert.Contains("No such command", Run("UnityEngine.Purchasing.UnityPurchasing.AnswerPaid true"));
     }
 
     [Fact]

@@ -92,6 +92,8 @@ namespace UnityEngine
                             continue;
                         behaviour.started = true;
                     }
+                    else if (!behaviour.started)
+                        continue;
                     MethodInfo method = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                     if (method != null)
                         Invoke(c, method, null);
