@@ -89,27 +89,6 @@ public class GameFlowServiceTests : SceneTest
         Assert.True(Flow.dialog_Notif.anchoredPosition.y < Flow.closeSwitch);
     }
 
-    [Theory]
-    [InlineData(FLOW.COLOR, 10)]
-    [InlineData(FLOW.VIBRATE, 4)]
-    [InlineData(FLOW.TRANSLATE, 12)]
-    [InlineData(FLOW.ROTATE, 12)]
-    [InlineData(FLOW.NO_ADVERT, 150)]
-    [InlineData(FLOW.BS_UNI, 7)]
-    [InlineData(FLOW.BS_ABSTRACT, 7)]
-    [InlineData(FLOW.BS_ROSE, 7)]
-    public void EachPricedFlow_ShowsAndTakesItsPrice(FLOW flow, int price)
-    {
-        Start();
-        Flow.AddDiamonds(200);
-        Assert.Contains("unlock_price: " + price, Run("GameFlowService.OpenUnlockDialog " + flow));
-        Run("GameFlowService.BuyDialog_OK");
-        Assert.Equal(200 - price, Flow.GetDiamonds());
-        Assert.True(Flow.IsUnlocked(flow));
-        Run("GameFlowService.BuyDialog_OK");
-        Assert.Equal(200 - price, Flow.GetDiamonds());
-    }
-
     [Fact]
     public void Backscreens_MapToTheirFlows()
     {

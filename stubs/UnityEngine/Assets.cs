@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's assets and attributes (Sprite, Texture, Texture2D, HeaderAttribute):
-// nothing is drawn here, so a sprite is a blank placeholder and a texture keeps the bytes of its image file.
+// nothing is drawn here, so a sprite and a texture are blank placeholders; a texture only checks its image file.
 using System;
 
 namespace UnityEngine
@@ -14,15 +14,12 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public byte[] data;
-
         public Texture2D(int width, int height)
         {
         }
 
         public bool LoadImage(byte[] bytes)
         {
-            data = bytes;
             return bytes != null && bytes.Length > 0;
         }
     }

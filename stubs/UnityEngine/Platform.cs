@@ -11,7 +11,6 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXPlayer,
-        WindowsPlayer,
         IPhonePlayer,
         Android,
         LinuxPlayer

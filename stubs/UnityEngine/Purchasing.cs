@@ -14,20 +14,15 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ProductUnavailable,
         UserCancelled,
         PaymentDeclined
     }
@@ -154,6 +149,7 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
+                Debug.Log("Store asked for " + product.definition.id);
                 if (!answerPaid)
                 {
                     listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
