@@ -15,6 +15,15 @@ public static class Host
 {
     public const float FRAME = 1 / 60f;
 
+    /// <summary>
+    /// What grants what the store sells: no button is bound to these, only the game's own code calls them.
+    /// </summary>
+    static readonly string[] refused =
+    {
+        "IAPInterface.PurchaseConfirmed", "GameFlowService.PurchaseOK", "GameFlowService.AddDiamonds",
+        "GameFlowService.Unlock", "GameFlowService.Load"
+    };
+
     public static void Execute(string line)
     {
         string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -75,6 +84,11 @@ public static class Host
         if (method == null)
         {
             Console.WriteLine("No such command: " + words[0]);
+            return;
+        }
+        if (refused.Contains(words[0]))
+        {
+            Console.WriteLine("Refused: " + words[0] + " is called only by the game's own code");
             return;
         }
 

@@ -62,6 +62,8 @@ public static class SceneBuilder
         flow.closeSwitch = -200;
         flow.openSwitch = 0;
         flow.dialog_Notif.anchoredPosition = new Vector2(0, flow.closeSwitch);
+        // The help video starts locked, until a rewarded video is watched.
+        ((YoutubeInterface)Find(typeof(YoutubeInterface))).lockedIcon.SetActive(true);
 
         foreach (GameObject root in PlayerLoop.Roots())
             root.SetActive(true);

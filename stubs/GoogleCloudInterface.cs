@@ -29,14 +29,7 @@ public class GoogleCloudInterface : MonoBehaviour
 
         static string FilePath
         {
-            get
-            {
-                string path = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
-                if (string.IsNullOrEmpty(path))
-                    path = Path.Combine(Directory.GetCurrentDirectory(), "server-data");
-                Directory.CreateDirectory(path);
-                return Path.Combine(path, "server.json");
-            }
+            get { return Path.Combine(Folder, "server.json"); }
         }
 
         public static Store Load()
@@ -54,6 +47,19 @@ public class GoogleCloudInterface : MonoBehaviour
         public Entry Find(string id)
         {
             return levels.Find(e => e.level._id == id);
+        }
+    }
+
+    // The server's folder, from the setting GAME_SERVER_DATA.
+    public static string Folder
+    {
+        get
+        {
+            string path = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+            if (string.IsNullOrEmpty(path))
+                path = Path.Combine(Directory.GetCurrentDirectory(), "server-data");
+            Directory.CreateDirectory(path);
+            return path;
         }
     }
 

@@ -109,10 +109,11 @@ public class GameFlowServiceTests : SceneTest
         Assert.Equal(3, Flow.GetUnlockedCreateSlot());
         Assert.Equal(2, Flow.GetDiamonds());
 
-        Run("GameFlowService.Unlock CREATE_SLOT");
+        Flow.Unlock(FLOW.CREATE_SLOT);
         Assert.False(Flow.dialog_WellDone.activeSelf);
         Flow.Relock(FLOW.CREATE_SLOT);
-        Run("Process.SetState StateListLevelsCampaign", "GameFlowService.Unlock CREATE_SLOT");
+        Run("Process.SetState StateListLevelsCampaign");
+        Flow.Unlock(FLOW.CREATE_SLOT);
         Assert.True(Flow.dialog_WellDone.activeSelf);
         Assert.Contains("[StateMainMenu]", Run("GameFlowService.OnClick_WellDoneTry"));
     }

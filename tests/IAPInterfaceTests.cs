@@ -11,10 +11,16 @@ public class IAPInterfaceTests : SceneTest
     }
 
     [Fact]
-    public void Store_InitialisesOnceExperimentsAreReady()
+    public void Store_InitialisesOnceExperimentsAreReady_WithTheirValues()
     {
+        Server("experiments.json", "{ 'popup_dialog_noadvert': 'DIALOG_NOADVERT_FULL_VERSION', 'price': 2 }");
         Start();
         Assert.Equal("READY", Run("IAPInterface.GetInternalStatus").Split('\n')[0]);
+        Run("Process.SetState StateVictory @p1 20", "StateVictory.OnClickShowAdvert");
+        Assert.True(Get<StateVictory>().buttonFullVersion.activeSelf);
+        Assert.False(Get<StateVictory>().buttonDiamonds.activeSelf);
+        Assert.Contains("Store asked for full_version_2", Run("StateVictory.OnClickRemoveAdvertFullVersionYES"));
+        Assert.False(Flow.IsUnlocked(FLOW.FULL_VERSION));
         Assert.Equal("Full Version", Page.text_TitleFullVersion.text);
         Assert.Equal("10", Page.text_TitleDiamonds_10.text);
         Assert.Equal("200", Page.text_TitleDiamonds_200.text);
@@ -67,7 +73,7 @@ public class IAPInterfaceTests : SceneTest
         Run("GameFlowService.OnClick_Purchase diamonds_40");
         Assert.True(Flow.gameobjectDiamondsPreProd.activeSelf);
         Assert.Equal("40", Flow.textDiamondsPreProd.text);
-        Run("GameFlowService.PurchaseOK");
+        Flow.PurchaseOK();
         Assert.Equal(40, Flow.GetDiamonds());
         Assert.False(Flow.gameobjectDiamondsPreProd.activeSelf);
     }
@@ -101,13 +107,19 @@ public class IAPInterfaceTests : SceneTest
     public void RewardedVideo_UnlocksTheHelpVideo()
     {
         Start();
-        Run("Process.SetState StateDetailLevel @S01E02");
-        YoutubeInterface.instance.lockedIcon.SetActive(true);
-        string output = Run("StateDetailLevel.OnClickHelp");
+        string output = Run("Process.SetState StateDetailLevel @S01E02", "StateDetailLevel.OnClickHelp");
         Assert.Contains("Advert shown: rewardedVideo", output);
         Assert.Contains("Help video of S01E02", output);
         Assert.False(YoutubeInterface.instance.lockedIcon.activeSelf);
         Assert.Equal(0, Flow.GetDiamonds());
+        Assert.DoesNotContain("Advert", Run("StateDetailLevel.OnClickHelp"));
+
+        Start();
+        Run("GameFlowService.OnClick_Purchase video");
+        output = Run("Process.SetState StateDetailLevel @S01E02", "StateDetailLevel.OnClickHelp");
+        Assert.Contains("Advert not ready: rewardedVideo", output);
+        Assert.DoesNotContain("Help video", output);
+        Assert.True(YoutubeInterface.instance.lockedIcon.activeSelf);
     }
 
     [Fact]

@@ -43,7 +43,7 @@ public abstract class SceneTest : IDisposable
         Device("CAMPAIGN.json", CAMPAIGN);
         Device("LOCAL.json", "[ { '_id': 'l1', 'name': 'Home', 'status': 'LOCAL' } ]");
         Device("c2.png", "image");
-        File.WriteAllText(Path.Combine(server, "server.json"), STORE);
+        Server("server.json", STORE);
     }
 
     public void Dispose()
@@ -57,6 +57,11 @@ public abstract class SceneTest : IDisposable
     protected void Device(string file, string text)
     {
         File.WriteAllText(Path.Combine(device, file), text);
+    }
+
+    protected void Server(string file, string text)
+    {
+        File.WriteAllText(Path.Combine(server, file), text);
     }
 
     protected JObject Store()

@@ -9,6 +9,11 @@ public class StartTests : SceneTest
         Assert.StartsWith("S01E01", Run("GameFlowService.GetUnlockedStage"));
         Assert.Contains("[StateMainMenu]", Run("GameFlowService.GetUnlockedStage"));
         Assert.Contains("No such command", Run("UnityEngine.Purchasing.UnityPurchasing.AnswerPaid true"));
+        string refused = Run("IAPInterface.PurchaseConfirmed full_version", "GameFlowService.AddDiamonds 999",
+            "GameFlowService.Unlock FULL_VERSION", "GameFlowService.Load {\"diamonds\":999,\"unlocks\":{}}");
+        Assert.Equal(4, refused.Split("Refused").Length - 1);
+        Assert.False(GameFlowService.instance.IsUnlocked(FLOW.FULL_VERSION));
+        Assert.Equal(0, GameFlowService.instance.GetDiamonds());
     }
 
     [Fact]

@@ -120,14 +120,14 @@ public class StateVictoryTests : SceneTest
     [Fact]
     public void Advert_HidesNavigation_UntilHandled()
     {
+        Server("experiments.json", "{ 'popup_dialog_noadvert': 'DIALOG_NOADVERT_DIAMONDS' }");
         Start();
         Run("Process.SetState StateVictory @p1 20");
         Assert.True(Victory.gameObject_showAdvert.activeSelf);
         Assert.False(Victory.gameObject_backButton.activeSelf);
         Assert.False(Victory.buttonRedo.activeSelf);
 
-        StateVictory.popup_dialog_noadvert = StateVictory.DIALOG_ADVERT.DIALOG_NOADVERT_DIAMONDS;
-        Run("StateVictory.OnClickShowAdvert");
+        Assert.Contains("text_RemoveAdvert", Run("StateVictory.OnClickShowAdvert"));
         Assert.True(Victory.gameObject_dialogNoAdvert.activeSelf);
         Assert.True(Victory.buttonDiamonds.activeSelf);
         Assert.False(Victory.buttonFullVersion.activeSelf);
@@ -139,9 +139,11 @@ public class StateVictoryTests : SceneTest
         Assert.True(Victory.gameObject_backButton.activeSelf);
         Assert.False(Victory.gameObject_showAdvert.activeSelf);
 
+        int diamonds = Flow.GetDiamonds();
         Flow.AddDiamonds(150);
         Run("StateVictory.OnClickRemoveAdvertDiamondsYES");
         Assert.True(Flow.IsUnlocked(FLOW.NO_ADVERT));
+        Assert.Equal(diamonds, Flow.GetDiamonds());
         Assert.Contains("Share: Volcano", Run("StateVictory.OnClickShare"));
     }
 }
