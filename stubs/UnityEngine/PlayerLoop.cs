@@ -94,11 +94,17 @@ namespace UnityEngine
                     }
                     else if (!behaviour.started)
                         continue;
-                    MethodInfo method = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                    if (method != null)
-                        Invoke(c, method, null);
+                    Message(behaviour, methodName);
                 }
             }
+        }
+
+        // Calls the behaviour's own method of that name without parameters, when it has one.
+        static void Message(MonoBehaviour behaviour, string methodName)
+        {
+            MethodInfo method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (method != null)
+                Invoke(behaviour, method, null);
         }
 
         internal static void Invoke(object target, MethodInfo method, object[] args)
@@ -121,9 +127,7 @@ namespace UnityEngine
                 if (behaviour == null || behaviour.awoken || !go.activeInHierarchy)
                     continue;
                 behaviour.awoken = true;
-                MethodInfo method = c.GetType().GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (method != null)
-                    Invoke(c, method, null);
+                Message(behaviour, "Awake");
             }
             for (int i = 0; i < go.transform.childCount; i++)
             {

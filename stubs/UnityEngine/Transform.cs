@@ -7,21 +7,17 @@ namespace UnityEngine
     public class Transform : Component
     {
         readonly List<Transform> children = new List<Transform>();
-        Transform parentTransform;
 
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Quaternion localRotation = Quaternion.identity;
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-        }
+        public Transform parent { get; private set; }
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
-            set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
+            get { return parent == null ? localPosition : parent.position + localPosition; }
+            set { localPosition = parent == null ? value : value - parent.position; }
         }
 
         public Quaternion rotation
@@ -44,9 +40,9 @@ namespace UnityEngine
         public void SetParent(Transform newParent)
         {
             Vector3 world = position;
-            if (parentTransform != null)
-                parentTransform.children.Remove(this);
-            parentTransform = newParent;
+            if (parent != null)
+                parent.children.Remove(this);
+            parent = newParent;
             if (newParent != null)
                 newParent.children.Add(this);
             position = world;
