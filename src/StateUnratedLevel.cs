@@ -374,9 +374,6 @@ public class StateUnratedLevel : StateProcess
     {
         if (level != null)
         {
-            // The id goes into listTestedLevels here and again in SetVote, so a rejected level
-            // appears twice in the queue.
-            listTestedLevels.Enqueue(level._id);
             SetVote(Level.DIFFICULTY.REJECTED);
         }
         gameObject_dialogRejectValidation.SetActive(false);

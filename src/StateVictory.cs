@@ -486,12 +486,12 @@ public class StateVictory : StateProcess
     void Update()
     {
         // Keys work only while the back button shows, so an advert prompt cannot be skipped with
-        // them.
+        // them; Submit goes on with the campaign only.
         if (gameObject_backButton.activeInHierarchy && Input.GetButtonDown("Cancel"))
         {
             OnClickClose();
         }
-        if (gameObject_backButton.activeInHierarchy && Input.GetButtonDown("Submit"))
+        if (gameObject_backButton.activeInHierarchy && Input.GetButtonDown("Submit") && level.status == PW_Level.STATUS.CAMPAIGN)
         {
             OnClickNext();
         }

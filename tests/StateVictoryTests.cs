@@ -138,6 +138,7 @@ public class StateVictoryTests : SceneTest
         Assert.Contains("Advert shown: video", Run("StateVictory.OnClickRemoveAdvertNO"));
         Assert.True(Victory.gameObject_backButton.activeSelf);
         Assert.False(Victory.gameObject_showAdvert.activeSelf);
+        Assert.DoesNotContain("[StateLoadLevel]", Run("key Submit"));
 
         int diamonds = Flow.GetDiamonds();
         Flow.AddDiamonds(150);
