@@ -177,8 +177,7 @@ public class GameFlowService : MonoBehaviour
     {
         // Counts whole days since DateTime's minimum value, so each calendar day (local time) gets
         // one increasing integer.
-        System.TimeSpan someDays = System.DateTime.Now - default(System.DateTime);
-        dateWinByDate = someDays.Days;
+        dateWinByDate = (System.DateTime.Now - default(System.DateTime)).Days;
 
         if (PlayerPrefs.HasKey("dateWinByDay"))
         {
@@ -592,8 +591,7 @@ public class GameFlowService : MonoBehaviour
                     unlock_dontWaitSeason.text = Local.Get("DON'T WAIT");
 
                     // icon
-                    PLAYER_TYPE _type = GetPlayerType(gameFlow.season + 1);
-                    PlayerControlMario c_player = PlayerInterface.instance.FindPlayer(_type);
+                    PlayerControlMario c_player = PlayerInterface.instance.FindPlayer(GetPlayerType(gameFlow.season + 1));
 
                     unlock_iconSeason.sprite = c_player.icon;
                 }
@@ -1425,8 +1423,7 @@ public class GameFlowService : MonoBehaviour
         if (season >= 15)
             return PLAYER_TYPE.STICKMAN;
 
-        PLAYER_TYPE _type = ranksPlayerType[season - 1];
-        return _type;
+        return ranksPlayerType[season - 1];
     }
 
     public void LocalSaveRequest()
