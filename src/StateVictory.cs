@@ -183,8 +183,8 @@ public class StateVictory : StateProcess
         if (GameFlowService.instance.IsLatestUnlocked(level))
         {
             GameFlowService.instance.SetProgress(GameFlowService.instance.GetUnlockedSeason(), Campaign.GetEpisode(level.campaign) + 1);
-            int retryCount = StatePlayLevel.retryCount = 0;
-            PlayerPrefs.SetInt("retry", retryCount);
+            StatePlayLevel.retryCount = 0;
+            PlayerPrefs.SetInt("retry", StatePlayLevel.retryCount);
         }
 
         gameObject_dialogNoAdvert.SetActive(false);
@@ -218,7 +218,7 @@ public class StateVictory : StateProcess
                     text_remainWinByDay.gameObject.SetActive(true);
                     // Shows the count after this win against a limit of 5; with 3 remaining it
                     // reads "(2/5)".
-                    text_remainWinByDay.text = "(" + (GameFlowService.instance.RemainingWinByDay() - 1).ToString() + "/" + 5 + ")";
+                    text_remainWinByDay.text = "(" + (GameFlowService.instance.RemainingWinByDay() - 1).ToString() + "/" + GameFlowService.WIN_BY_DAY + ")";
                 }
                 else
                 {
